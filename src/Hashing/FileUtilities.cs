@@ -81,7 +81,7 @@ namespace Hashing {
             }
         }
 
-        public static async Task<bool> DownloadFileAsync(string zipPath, string destinationDirectory, Action<int> percentCallback, Action<string> entryCallback = null) {
+        public static async Task<bool> ExtractZipAsync(string zipPath, string destinationDirectory, Action<int> percentCallback, Action<string> entryCallback = null) {
             return await Task.Run(() => {
                 try {
                     // An empty destination means the current directory.

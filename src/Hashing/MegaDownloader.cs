@@ -28,7 +28,7 @@ namespace Hashing
 
                 onStep(0);
 
-                var extracted = await FileUtilities.DownloadFileAsync(archivePath, outputDirectory, onStep, null);
+                var extracted = await FileUtilities.ExtractZipAsync(archivePath, outputDirectory, onStep, null);
 
                 // The archive is kept if extraction reports failure; it is removed only after a
                 // successful unpack.

@@ -1,0 +1,103 @@
+// Stand-in for the program's hidden string table, which is not part of this code. Each member
+// returns its own name: no hidden text is decoded or written out here.
+namespace da
+{
+    public static class LocalizedStrings
+    {
+        public static string DB_Not_Found_Title => nameof(DB_Not_Found_Title);
+        public static string Err_DBFileNotFound => nameof(Err_DBFileNotFound);
+        public static string Err_DBParseFailed => nameof(Err_DBParseFailed);
+        public static string Err_InvalidDBFile => nameof(Err_InvalidDBFile);
+        public static string Error_Title => nameof(Error_Title);
+        public static string Invalid_DB_Title => nameof(Invalid_DB_Title);
+
+        public static string Bz() => nameof(Bz);
+        public static string C() => nameof(C);
+        public static string CA() => nameof(CA);
+        public static string CB() => nameof(CB);
+        public static string Ca() => nameof(Ca);
+        public static string Cb() => nameof(Cb);
+        public static string D() => nameof(D);
+        public static string DA() => nameof(DA);
+        public static string DB() => nameof(DB);
+        public static string DC() => nameof(DC);
+        public static string Da() => nameof(Da);
+        public static string Db() => nameof(Db);
+        public static string Dc() => nameof(Dc);
+        public static string E() => nameof(E);
+        public static string F() => nameof(F);
+        public static string G() => nameof(G);
+        public static string H() => nameof(H);
+        public static string I() => nameof(I);
+        public static string J() => nameof(J);
+        public static string aV() => nameof(aV);
+        public static string bA() => nameof(bA);
+        public static string bB() => nameof(bB);
+        public static string bC() => nameof(bC);
+        public static string bD() => nameof(bD);
+        public static string bE() => nameof(bE);
+        public static string bF() => nameof(bF);
+        public static string bG() => nameof(bG);
+        public static string bH() => nameof(bH);
+        public static string bI() => nameof(bI);
+        public static string bJ() => nameof(bJ);
+        public static string bK() => nameof(bK);
+        public static string bL() => nameof(bL);
+        public static string bM() => nameof(bM);
+        public static string bN() => nameof(bN);
+        public static string bO() => nameof(bO);
+        public static string bQ() => nameof(bQ);
+        public static string bR() => nameof(bR);
+        public static string bS() => nameof(bS);
+        public static string bT() => nameof(bT);
+        public static string bU() => nameof(bU);
+        public static string bV() => nameof(bV);
+        public static string bW() => nameof(bW);
+        public static string bX() => nameof(bX);
+        public static string bY() => nameof(bY);
+        public static string bZ() => nameof(bZ);
+        public static string ba() => nameof(ba);
+        public static string bb() => nameof(bb);
+        public static string bc() => nameof(bc);
+        public static string bd() => nameof(bd);
+        public static string be() => nameof(be);
+        public static string bf() => nameof(bf);
+        public static string bg() => nameof(bg);
+        public static string bh() => nameof(bh);
+        public static string bi() => nameof(bi);
+        public static string bj() => nameof(bj);
+        public static string bk() => nameof(bk);
+        public static string bl() => nameof(bl);
+        public static string bm() => nameof(bm);
+        public static string bn() => nameof(bn);
+        public static string bo() => nameof(bo);
+        public static string bp() => nameof(bp);
+        public static string bq() => nameof(bq);
+        public static string br() => nameof(br);
+        public static string bs() => nameof(bs);
+        public static string bt() => nameof(bt);
+        public static string bu() => nameof(bu);
+        public static string bv() => nameof(bv);
+        public static string bw() => nameof(bw);
+        public static string bx() => nameof(bx);
+        public static string by() => nameof(by);
+        public static string bz() => nameof(bz);
+        public static string c() => nameof(c);
+        public static string cK() => nameof(cK);
+        public static string cW() => nameof(cW);
+        public static string cX() => nameof(cX);
+        public static string cY() => nameof(cY);
+        public static string cZ() => nameof(cZ);
+        public static string cw() => nameof(cw);
+        public static string cx() => nameof(cx);
+        public static string cy() => nameof(cy);
+        public static string cz() => nameof(cz);
+        public static string d() => nameof(d);
+        public static string e() => nameof(e);
+        public static string f() => nameof(f);
+        public static string g() => nameof(g);
+        public static string h() => nameof(h);
+        public static string i() => nameof(i);
+        public static string j() => nameof(j);
+    }
+}
