@@ -37,10 +37,10 @@ namespace Hashing
             }
 
             // 2. REDIMENSIONAMENTO DINÂMICO DO AMBIENTE
-            this.Width = VfsEngine.GetScale();
-            this.Height = VfsEngine.GetOffset();
-            ScreenCanvas.Width = VfsEngine.GetScale();
-            ScreenCanvas.Height = VfsEngine.GetOffset();
+            this.Width = VfsEngine.GetWidth();
+            this.Height = VfsEngine.GetHeight();
+            ScreenCanvas.Width = VfsEngine.GetWidth();
+            ScreenCanvas.Height = VfsEngine.GetHeight();
 
             // 3. CONSTRUÇÃO NATIVA
             InflarLayout();

@@ -21,8 +21,8 @@ namespace MuLauncher.Core
         private static Dictionary<string, BitmapImage> _imageCache = new Dictionary<string, BitmapImage>();
         
         public static List<ElementModel> GetElements() => _scannedElements;
-        public static double GetScale() => _customFxWidth;
-        public static double GetOffset() => _customFxHeight;
+        public static double GetWidth() => _customFxWidth;
+        public static double GetHeight() => _customFxHeight;
         public static Dictionary<string, BitmapImage> GetImageCache() => _imageCache;
 
         public static bool LoadPack(string filePath)
