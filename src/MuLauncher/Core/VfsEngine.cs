@@ -51,10 +51,10 @@ namespace MuLauncher.Core
                     // Layout: length-prefixed magic string, then a 32-bit offset to an index
                     // block; the JSON settings start right after this field. The offset is widened
                     // to long but can only address the first 2 GB.
-                    long payloadOffset = reader.ReadInt32();
+                    long indexOffset = reader.ReadInt32();
                     long currentPos = fs.Position;
                     
-                    fs.Position = payloadOffset;
+                    fs.Position = indexOffset;
 
                     // The index block holds the JSON byte length, the entry count, then per entry
                     // a path string, a 64-bit offset and a 32-bit size.
@@ -74,10 +74,8 @@ namespace MuLauncher.Core
                     // Return to the spot after the header, where the JSON payload sits, after
                     // reading the index that lives further on.
                     fs.Position = currentPos;
-                    byte[] compressedJsonBytes = reader.ReadBytes(jsonSize);
-                    // Despite the variable name, the bytes are decoded directly as UTF-8 text with
-                    // no decompression step.
-                    string jsonString = Encoding.UTF8.GetString(compressedJsonBytes);
+                    byte[] jsonBytes = reader.ReadBytes(jsonSize);
+                    string jsonString = Encoding.UTF8.GetString(jsonBytes);
 
                     JObject rootObject = JObject.Parse(jsonString);
                     
