@@ -69,7 +69,7 @@ namespace Hashing
                     };
                     if (VfsEngine.GetImageCache().ContainsKey(el.Id + da.LocalizedStrings.d()))
                     {
-                        img.Source = (System.Windows.Media.ImageSource)VfsEngine.GetImageCache()[el.Id + da.LocalizedStrings.d()];
+                        img.Source = VfsEngine.GetImageCache()[el.Id + da.LocalizedStrings.d()];
                     }
                     uiControl = img;
                 }
@@ -103,9 +103,9 @@ namespace Hashing
                     System.Windows.Media.Brush hoverBrush;
                     if (VfsEngine.GetImageCache().ContainsKey(el.Id + da.LocalizedStrings.d()))
                     {
-                        normalBrush = new System.Windows.Media.ImageBrush((System.Windows.Media.ImageSource)VfsEngine.GetImageCache()[el.Id + da.LocalizedStrings.d()]) { Stretch = System.Windows.Media.Stretch.Fill };
+                        normalBrush = new System.Windows.Media.ImageBrush(VfsEngine.GetImageCache()[el.Id + da.LocalizedStrings.d()]) { Stretch = System.Windows.Media.Stretch.Fill };
                         hoverBrush = VfsEngine.GetImageCache().ContainsKey(el.Id + da.LocalizedStrings.f()) ? 
-                            new System.Windows.Media.ImageBrush((System.Windows.Media.ImageSource)VfsEngine.GetImageCache()[el.Id + da.LocalizedStrings.f()]) { Stretch = System.Windows.Media.Stretch.Fill } : 
+                            new System.Windows.Media.ImageBrush(VfsEngine.GetImageCache()[el.Id + da.LocalizedStrings.f()]) { Stretch = System.Windows.Media.Stretch.Fill } : 
                             normalBrush;
                     }
                     else
